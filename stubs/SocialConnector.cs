@@ -1,0 +1,13 @@
+// Stand-in for the SocialConnector share plug-in: the phone's share sheet becomes one "share:" line.
+using System;
+
+namespace SocialConnector
+{
+    public static class SocialConnector
+    {
+        public static void Share(string text, string url, string textureUrl)
+        {
+            Console.WriteLine(("share: " + text + " " + url).Trim() + " " + textureUrl);
+        }
+    }
+}
