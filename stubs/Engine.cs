@@ -125,11 +125,11 @@ namespace Stubs
             return any;
         }
 
-        /// <summary>Calls a persistent (scene-wired) method with its stored arguments.</summary>
-        public static void CallPersistent(UnityEngine.Object target, string method, object[] args)
+        /// <summary>Calls a scene-wired method with its stored arguments, or else with the event's own.</summary>
+        internal static void CallPersistent(UnityEngine.Object target, string method, object[] args, object[] dynamicArgs)
         {
             if (target == null) return;
-            if (!Call(target, method, args)) Debug.LogError("missing method " + method);
+            if (!Call(target, method, args) && !Call(target, method, dynamicArgs)) Debug.LogError("missing method " + method);
         }
 
         static bool Alive(MonoBehaviour m)

@@ -35,7 +35,7 @@ namespace UnityEngine.Events
         {
             foreach ((Object target, string method, object[] args) in persistent.ToArray())
             {
-                Engine.CallPersistent(target, method, args.Length > 0 ? args : dynamicArgs);
+                Engine.CallPersistent(target, method, args, dynamicArgs);
             }
         }
 
