@@ -4,8 +4,8 @@ using System.Collections;
 using GoogleMobileAds.Api;
 
 /// <summary>
-/// Loads the bottom banner at start; the rewarded video reloads when it is closed and retries after
-/// a failed load.
+/// Loads the bottom banner and the rewarded video at start; the video reloads when it is closed and
+/// retries after a failed load.
 /// </summary>
 public class Admob : MonoBehaviour
 {
@@ -23,6 +23,7 @@ public class Admob : MonoBehaviour
 		{
 				Debug.Log ("startAd");
 				RequestBanner ();
+				RequestRew ();
 
 		}
 
@@ -49,6 +50,9 @@ public class Admob : MonoBehaviour
 
 		public void ShowRewardedAd ()
 		{
+				if (rewardBasedVideo.IsLoaded ()) {
+						rewardBasedVideo.Show ();
+				}
 		}
 
 		public void HandleRewardBasedVideoRewarded (object sender, Reward args)

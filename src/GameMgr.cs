@@ -487,12 +487,12 @@ public class GameMgr : MonoBehaviour
         return false;
     }
     /// <summary>
-    /// The y argument is compared with the post's x and the x argument with the post's y, each
+    /// The x argument is compared with the post's x and the y argument with the post's y, each
     /// within ±2.
     /// </summary>
     public bool isOverPostObjPos(float y, float x,int postNo)
     {
-        return isRange(sData.pos[postNo].x, y, 2) && isRange(sData.pos[postNo].y, x, 2);
+        return isRange(sData.pos[postNo].x, x, 2) && isRange(sData.pos[postNo].y, y, 2);
     }
     /// <summary>
     /// Both bounds are exclusive: the value must lie strictly between min - range and min + range.

@@ -106,16 +106,16 @@ public class UserData : MonoBehaviour {
             if (value.GetType() == typeof(int))
             {
                 string key = record.Name + ":" + 0;
-                // Missing scalar keys load as -1 (strings as empty), not as the field initializer.
-                // On a fresh install sensor_x_sensibility becomes -1.
-                int intval = PlayerPrefs.GetInt(key, -1);
+                // A missing key keeps the field's current value, as the arrays do (strings load as
+                // empty).
+                int intval = PlayerPrefs.GetInt(key, (int)value);
                 record.SetValue(typeof(UserData), intval);
                 Debug.Log("Load:"+record.Name+":" + intval);
             }
             if (value.GetType() == typeof(float))
             {
                 string key = record.Name + ":" + 0;
-                float fvalue = PlayerPrefs.GetFloat(key, -1);
+                float fvalue = PlayerPrefs.GetFloat(key, (float)value);
                 record.SetValue(typeof(UserData), fvalue);
                 Debug.Log("Load:" + record.Name + ":" + fvalue);
             }
