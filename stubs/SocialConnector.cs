@@ -1,5 +1,6 @@
 // Stand-in for the SocialConnector share plug-in: the phone's share sheet becomes one "share:" line.
 using System;
+using System.Linq;
 
 namespace SocialConnector
 {
@@ -7,7 +8,7 @@ namespace SocialConnector
     {
         public static void Share(string text, string url, string textureUrl)
         {
-            Console.WriteLine(("share: " + text + " " + url).Trim() + " " + textureUrl);
+            Console.WriteLine("share: " + string.Join(" ", new[] { text, url, textureUrl }.Where(s => !string.IsNullOrEmpty(s))));
         }
     }
 }
