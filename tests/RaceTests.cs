@@ -69,7 +69,13 @@ public class RaceTests
         List<(float x, float y)> circles = Game.Circles(screen);
         Assert.Contains("marker triangle (236.0, 72.0)", screen);
         Assert.Equal(new[] { (248f, 92f), (232f, 100f) }, circles);
-        Assert.Equal(256, Terrain.activeTerrain.terrainData.size.x);
+        TerrainData data = Terrain.activeTerrain.terrainData;
+        Assert.Equal(256, data.size.x);
+        Assert.True(Terrain.activeTerrain.SampleHeight(new Vector3(20, 0, 242)) > Terrain.activeTerrain.SampleHeight(new Vector3(40, 0, 200)) + 5);
+        Assert.Equal(3, Stubs.Engine.roots.Count(g => g.name == "stone01(Clone)"));
+        Assert.Equal((1f, 1f), (data.alphamaps[126, 3, 3], data.alphamaps[100, 3, 0]));
+        Assert.Equal(5, data.detailLayers.Count);
+        Assert.True(data.treeInstances.Length > 500);
         Assert.Contains("text CountText: 3", game.Do("wait 1.1"));
         Assert.Contains("text CountText: 1", game.Do("wait 2"));
         screen = game.Do("wait 1");
@@ -184,7 +190,12 @@ public class RaceTests
         (float x, float z, float heading) = Game.Character(screen);
         Assert.True(x > 3 && z > 3);
         Assert.True(Game.Character(game.Do("touch 700 400", "wait 0.5")).heading > heading + 10);
-        game.Do("release", "tap pause");
+        screen = game.Do("release", "tap left", "tap left", "tilt 0 0.5", "wait 3");
+        (x, z, heading) = Game.Character(screen);
+        Assert.True(x >= 0 && z >= 0 && System.Math.Min(x, z) < 1);
+        Vector3 at = GameMgr.instance.Player.transform.position;
+        Assert.Equal(Terrain.activeTerrain.SampleHeight(at), at.y);
+        game.Do("tilt 0 0", "tap pause");
         screen = game.Do("tap no", "wait 2.1");
         Assert.Contains("button terrain", screen);
         Assert.DoesNotContain("button pause", screen);
