@@ -40,7 +40,6 @@ namespace UnityEngine
         public DetailPrototype[] detailPrototypes { get; set; }
         public float wavingGrassAmount { get; set; }
         public float[,,] alphamaps { get; private set; }
-        public int detailResolution { get; private set; }
         public Dictionary<int, int[,]> detailLayers { get; } = new Dictionary<int, int[,]>();
 
         public void SetHeights(int xBase, int yBase, float[,] values)
@@ -55,7 +54,7 @@ namespace UnityEngine
         }
 
         public void SetAlphamaps(int x, int y, float[,,] map) { alphamaps = map; }
-        public void SetDetailResolution(int detailResolution, int resolutionPerPatch) { this.detailResolution = detailResolution; }
+        public void SetDetailResolution(int detailResolution, int resolutionPerPatch) { }
         public void SetDetailLayer(int xBase, int yBase, int layer, int[,] details) { detailLayers[layer] = (int[,])details.Clone(); }
 
         internal float Sample(float x, float z)

@@ -138,7 +138,6 @@ namespace UnityEngine
         public override string name { get { return gameObject?.name; } set { gameObject.name = value; } }
 
         public T GetComponent<T>() where T : class { return gameObject?.GetComponent<T>(); }
-        public void SendMessage(string methodName, object value = null) { gameObject.SendMessage(methodName, value); }
     }
 
     public class Behaviour : Component
@@ -270,10 +269,7 @@ namespace UnityEngine
         public void Apply() { }
     }
 
-    public class Sprite : Object
-    {
-        public Texture2D texture { get; internal set; }
-    }
+    public class Sprite : Object { }
 
     public class Material : Object
     {

@@ -169,20 +169,19 @@ namespace UnityEngine
             Object asset = null;
             if (File.Exists(file + ".csv")) asset = new TextAsset { text = File.ReadAllText(file + ".csv") };
             else if (File.Exists(file + ".txt")) asset = new TextAsset { text = File.ReadAllText(file + ".txt") };
-            else if (File.Exists(file + ".png")) asset = Png(File.ReadAllBytes(file + ".png"), type == typeof(Sprite));
+            else if (File.Exists(file + ".png")) asset = type == typeof(Sprite) ? new Sprite() : Png(File.ReadAllBytes(file + ".png"));
             else if (File.Exists(file + ".json")) asset = Json(File.ReadAllText(file + ".json"), type);
             if (asset != null) asset.name = Path.GetFileName(path);
             cache[key] = asset;
             return asset;
         }
 
-        static Object Png(byte[] data, bool sprite)
+        static Texture2D Png(byte[] data)
         {
             // Width and height are big-endian ints at bytes 16 and 20 of the IHDR chunk.
             int w = data[16] << 24 | data[17] << 16 | data[18] << 8 | data[19];
             int h = data[20] << 24 | data[21] << 16 | data[22] << 8 | data[23];
-            Texture2D texture = new Texture2D(w, h);
-            return sprite ? new Sprite { texture = texture } : texture;
+            return new Texture2D(w, h);
         }
 
         // A file with no asked type names its script, as Unity's assets do.

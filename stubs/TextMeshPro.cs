@@ -12,11 +12,5 @@ namespace TMPro
         protected override string glyphs { get { return text; } }
     }
 
-    public class TMP_ColorGradient : ScriptableObject
-    {
-        public Color topLeft = Color.white;
-        public Color topRight = Color.white;
-        public Color bottomLeft = Color.white;
-        public Color bottomRight = Color.white;
-    }
+    public class TMP_ColorGradient : ScriptableObject { }
 }
