@@ -165,6 +165,7 @@ public class unityPlayerMove : MonoBehaviour
 		                // Keeps the character standing on the terrain surface at its new position.
 		                transform.position = new Vector3(transform.position.x, Terrain.activeTerrain.SampleHeight(transform.position), transform.position.z);
 		                transform.rotation = new Quaternion(0, transform.rotation.y, 0, transform.rotation.w); //傾き防止
+		                UserData._RuntotalDistance +=  moveForward.magnitude * moveSpeed;
 		        }
 
 		        //移動中は向きを補正する
@@ -185,7 +186,6 @@ public class unityPlayerMove : MonoBehaviour
 				// Movement is set directly, so physics velocity is cleared to stop collisions
 				// pushing the character.
 				charaRigidbody.velocity = Vector3.zero;
-				UserData._RuntotalDistance +=  moveForward.magnitude * moveSpeed;
 		}
 
 		public void StopRunningAnim(){

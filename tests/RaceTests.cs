@@ -193,6 +193,9 @@ public class RaceTests
         screen = game.Do("release", "tap left", "tap left", "tilt 0 0.5", "wait 3");
         (x, z, heading) = Game.Character(screen);
         Assert.True(x >= 0 && z >= 0 && System.Math.Min(x, z) < 1);
+        float total = UserData._RuntotalDistance;
+        Assert.Equal((x, z, heading), Game.Character(game.Do("wait 1")));
+        Assert.Equal(total, UserData._RuntotalDistance);
         Vector3 at = GameMgr.instance.Player.transform.position;
         Assert.Equal(Terrain.activeTerrain.SampleHeight(at), at.y);
         game.Do("tilt 0 0", "tap pause");
