@@ -19,9 +19,8 @@ public class SetJairo : SingletonMonoBehaviour<SetJairo>
 
 		void Update ()
 		{
-				// Adds the tilt to the raw z component, so the picture turns with the offset but
-				// not by a matching angle.
-				Quaternion quater = new Quaternion (DefaultQuaternion.x, DefaultQuaternion.y, DefaultQuaternion.z + UserData.sensor_y_Default_inclination, DefaultQuaternion.w);
+				// Turns the picture about z by the angle whose sine is the saved tilt.
+				Quaternion quater = DefaultQuaternion * Quaternion.Euler (0, 0, Mathf.Asin (Mathf.Clamp (UserData.sensor_y_Default_inclination, -1, 1)) * Mathf.Rad2Deg);
 				smpImage.GetComponent<RectTransform> ().rotation = quater;
 		}
 

@@ -46,7 +46,10 @@ public class MenuTests
         Assert.Contains("button set\nbutton done", game.Do());
         game.Do("tilt 0.1 0.4", "tap set");
         Assert.Equal(0.4f, UserData.sensor_y_Default_inclination);
-        Assert.Equal(0.4f, SingletonMonoBehaviour<SetJairo>.Instance.smpImage.GetComponent<RectTransform>().rotation.z);
+        Quaternion picture = SingletonMonoBehaviour<SetJairo>.Instance.smpImage.GetComponent<RectTransform>().rotation;
+        // A tilt of 0.4 is a turn of asin(0.4), 23.6 degrees, about z.
+        Assert.Equal(0.2043f, picture.z, 0.001f);
+        Assert.Equal(0.9789f, picture.w, 0.001f);
         Assert.DoesNotContain("button set", game.Do("tap done"));
         Assert.Contains("button set", game.Do("tap option", "tap calibrate"));
     }
