@@ -71,8 +71,8 @@ public class Admob : MonoBehaviour
 
 
 		/// <summary>
-		/// Checks every 30 seconds; chkenum is never reset, so only the first check can retry and
-		/// later failures loop forever without loading.
+		/// Checks every 30 seconds; only the first check after a failure can retry, and a retry
+		/// resets chkenum for the next failure.
 		/// </summary>
 		private IEnumerator _waitConnectReward ()
 		{
@@ -82,6 +82,7 @@ public class Admob : MonoBehaviour
 
 		        if (Application.internetReachability != NetworkReachability.NotReachable && chkenum < 2) {
 		            //リトライ処理
+		            chkenum = 0;
 		            RequestRew ();
 		            break;
 		        }
