@@ -103,8 +103,9 @@ public class Generator : MonoBehaviour
         // The height map must be built after the CSV is loaded, since it reads layers 0 to 2 of
         // MapIdArray.
         createHeightMap(ref data, 0, 0);
-        // Width and depth are the grid size divided by scale; with 128 cells and scale 2 the
-        // terrain is 64 units wide and 127 units high.
+        // Width and depth are the grid size divided by scale, 64 units over the 33-sample default
+        // resolution; the 129 resolution below keeps that 2-unit spacing, so the terrain is 256
+        // units wide, 2 a cell as tzoom and the stones use, and 127 units high.
         data.tData.size = new Vector3(data.sizex / scale, 127, data.sizey / scale);
 
         // 129 is the 2^n+1 resolution Unity terrain heightmaps use, and it covers the 128-cell
