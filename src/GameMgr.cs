@@ -884,7 +884,7 @@ public class GameMgr : MonoBehaviour
             Destroy(chutrial.messagewin);
         }
 
-        Fade.GetComponent<Fade>().FadeOut(2f);
+        Fade.FadeOut(2f);
 
 
         unityPlayerMove.instance.returnMenue();

@@ -533,7 +533,7 @@ public class Generator : MonoBehaviour
     {
         return new SplatPrototype()
         {
-            texture = ((Texture2D)Resources.Load(path)) as Texture2D,
+            texture = (Texture2D)Resources.Load(path),
             tileSize = new Vector2(10, 10)
         };
     }
@@ -571,7 +571,7 @@ public class Generator : MonoBehaviour
                                     // level that reached it.
                                     if (MapIdArray[height, width,0] == 0 && post_map_height[height, width] == 0)
                                     {
-                                        post_map_height[height, width] = i / (float)limit_height;
+                                        post_map_height[height, width] = i / limit_height;
                                         isLoopend = true;
                                     }
                                 }
@@ -580,7 +580,7 @@ public class Generator : MonoBehaviour
 
                                     if (MapIdArray[height, width,0] == 1010 && post_map_height[height, width] == 0)
                                     {
-                                        post_map_height[height, width] = (i+1) / (float)limit_height;
+                                        post_map_height[height, width] = (i+1) / limit_height;
                                         isLoopend = true;
                                     }
 

@@ -33,7 +33,7 @@ public class unityPlayerMove : MonoBehaviour
 		{
 			anim = GetComponent<Animator> ();
 			instance = GetComponent<unityPlayerMove> ();
-			animator = GetComponent<Animator> () as Animator;
+			animator = GetComponent<Animator> ();
 			Invoke ("Move", 0.05f);
 			charaRigidbody = GetComponent<Rigidbody> ();
 		}
