@@ -42,7 +42,7 @@ public class Fade : MonoBehaviour
 				// For sec 3: fade in over 1 s, start fading out at 1.5 s, end by 2.5 s, and hide
 				// the image at 3 s.
 				iTween.ValueTo (gameObject, iTween.Hash ("from", 0.0f, "to", 1.0f, "time", sec / 3, "onupdate", "SetValue"));
-		        Coroutine coroutine = StartCoroutine (DelayMethod (sec / 2, delegate() {
+		        StartCoroutine (DelayMethod (sec / 2, delegate() {
 				iTween.ValueTo (gameObject, iTween.Hash ("from", 1.0f, "to", 0.0f, "time", sec / 3, "onupdate", "SetValue"));
 				}));
 				Invoke ("setNonActive", sec);

@@ -262,9 +262,7 @@ public class GameMgr : MonoBehaviour
         int tex_z1 = (int)Mathf.Floor(z1 / tzoom);
 
 
-        Vector3 x3 = new Vector3(x1, mgr.GetHeight(tex_x1, tex_z1) * 128f + 1.4f, z1);
-
-        GameObject panel = Instantiate<GameObject>((GameObject)Resources.Load("Prefabs/Panel"), x3, Quaternion.identity);
+        GameObject panel = Instantiate<GameObject>((GameObject)Resources.Load("Prefabs/Panel"), new Vector3(x1, mgr.GetHeight(tex_x1, tex_z1) * 128f + 1.4f, z1), Quaternion.identity);
         panel.GetComponent<Transform>().Rotate(textAngle);
         panel.GetComponent<Transform>().GetChild(0).GetComponent<MeshRenderer>().material.mainTexture = texture;
         postObj.Add(panel);
@@ -296,7 +294,7 @@ public class GameMgr : MonoBehaviour
             // Step 2 finishes only after a turn input, and step 3 only after a forward input.
             if (chutrial.befchutrialStep == 1 && chutrial.chutrialStep == 2 && unityPlayerMove.instance.inputHorizontal > 0 && !chutrial.isPlay)
             {
-                Coroutine cor = StartCoroutine(DelayMethod(3, () =>
+                StartCoroutine(DelayMethod(3, () =>
                 {
                     chutrial.befchutrialStep++;
                     chutrial.isPlay = false;
@@ -306,7 +304,7 @@ public class GameMgr : MonoBehaviour
             }
             if (chutrial.befchutrialStep == 2 && chutrial.chutrialStep == 3 && !chutrial.isPlay && unityPlayerMove.instance.inputVertical > 0)
             {
-                Coroutine cor = StartCoroutine(DelayMethod(5, () =>
+                StartCoroutine(DelayMethod(5, () =>
                 {
                     chutrial.befchutrialStep++;
                     chutrial.isPlay = false;
@@ -316,7 +314,7 @@ public class GameMgr : MonoBehaviour
             }
             if (chutrial.befchutrialStep == 3 && chutrial.chutrialStep == 4 && !chutrial.isPlay)
             {
-                Coroutine refe = StartCoroutine(DelayMethod(7, () =>
+                StartCoroutine(DelayMethod(7, () =>
                 {
                     chutrial.befchutrialStep++;
                     chutrial.isPlay = false;
@@ -326,7 +324,7 @@ public class GameMgr : MonoBehaviour
             }
             if (chutrial.befchutrialStep == 4 && chutrial.chutrialStep == 5 && !chutrial.isPlay)
             {
-                Coroutine refe = StartCoroutine(DelayMethod(7, () =>
+                StartCoroutine(DelayMethod(7, () =>
                 {
                     chutrial.befchutrialStep++;
                     chutrial.isPlay = false;
@@ -336,7 +334,7 @@ public class GameMgr : MonoBehaviour
             }
             if (chutrial.befchutrialStep == 5 && chutrial.chutrialStep == 6 && !chutrial.isPlay)
             {
-                Coroutine refe = StartCoroutine(DelayMethod(7, () =>
+                StartCoroutine(DelayMethod(7, () =>
                 {
                     chutrial.befchutrialStep++;
                     chutrial.isPlay = false;
@@ -346,7 +344,7 @@ public class GameMgr : MonoBehaviour
             }
             if (chutrial.befchutrialStep == 6 && chutrial.chutrialStep == 7 && !chutrial.isPlay)
             {
-                Coroutine refe = StartCoroutine(DelayMethod(7, () =>
+                StartCoroutine(DelayMethod(7, () =>
                 {
                     chutrial.befchutrialStep++;
                     chutrial.isPlay = false;
@@ -357,7 +355,7 @@ public class GameMgr : MonoBehaviour
             // This step waits until post 1 has been reached (nextpostNo > 1).
             if (chutrial.befchutrialStep == 7 && chutrial.chutrialStep == 8 && !chutrial.isPlay && pl.nextpostNo > 1 && !chutrial.isPlay)
             {
-                Coroutine refe = StartCoroutine(DelayMethod(1, () =>
+                StartCoroutine(DelayMethod(1, () =>
                 {
                     Destroy(chutrial.messagewin);
                     chutrial.befchutrialStep++;
@@ -368,7 +366,7 @@ public class GameMgr : MonoBehaviour
 
             if (chutrial.befchutrialStep == 8 && chutrial.chutrialStep == 9 && !chutrial.isPlay && !chutrial.isPlay)
             {
-                Coroutine refe = StartCoroutine(DelayMethod(4, () =>
+                StartCoroutine(DelayMethod(4, () =>
                 {
                     Destroy(chutrial.messagewin);
                     chutrial.befchutrialStep++;
@@ -391,7 +389,7 @@ public class GameMgr : MonoBehaviour
             {
                 chutrial.chutrialStep++;
                 chutrial.messagewin = DisplayupperMessage("ヤマをあなどるとキケンだぞ！\n まずはそうさのしかたをおぼえるんだ！", 20);
-                Coroutine refe = StartCoroutine(DelayMethod(5, () =>
+                StartCoroutine(DelayMethod(5, () =>
                 {
                     Destroy(chutrial.messagewin);
                     chutrial.befchutrialStep++;
@@ -547,17 +545,17 @@ public class GameMgr : MonoBehaviour
         int i = 3;//3秒
 
         GameObject countTex = Instantiate(Resources.Load("Prefabs/CountText"), BaseCanvas.GetComponent<RectTransform>()) as GameObject;
-        Coroutine refe = StartCoroutine(DelayMethod(1, () =>
+        StartCoroutine(DelayMethod(1, () =>
         {
             countTex.GetComponent<TMPro.TextMeshProUGUI>().text = "" + i--;
         }));
 
-        refe = StartCoroutine(DelayMethod(2, () =>
+        StartCoroutine(DelayMethod(2, () =>
         {
             countTex.GetComponent<TMPro.TextMeshProUGUI>().text = "" + i--;
         }));
 
-        refe = StartCoroutine(DelayMethod(3, () =>
+        StartCoroutine(DelayMethod(3, () =>
         {
             if (isStart)
             {
@@ -568,7 +566,7 @@ public class GameMgr : MonoBehaviour
                 Destroy(countTex.gameObject);
             }
         }));
-        refe = StartCoroutine(DelayMethod(4, () =>
+        StartCoroutine(DelayMethod(4, () =>
         {
             if (isStart)
             {
@@ -588,7 +586,7 @@ public class GameMgr : MonoBehaviour
             }
         }));
 
-        refe = StartCoroutine(DelayMethod(5, () =>
+        StartCoroutine(DelayMethod(5, () =>
         {
             Destroy(countTex.gameObject);
         })); 
@@ -744,7 +742,7 @@ public class GameMgr : MonoBehaviour
                 // 3 seconds later unless the player has stayed stopped for over 3 seconds.
                 if (pl.stoptime <= 4)
                 {
-                    Coroutine refe = StartCoroutine(DelayMethod(3, () =>
+                    StartCoroutine(DelayMethod(3, () =>
                     {
                         if (pl.stoptime <= 3)
                         {
@@ -762,7 +760,6 @@ public class GameMgr : MonoBehaviour
 
     private void CheckIsUnderCam()
     {
-        Vector3 campos = PlayerBackCam.instance.Getcamerapos();
         Vector3 Playerpos = unityPlayerMove.instance.GetPlayerPosVector();
         Vector3 vec3cam = Playerpos + PlayerBackCam.instance.GetCamBackwardVector() *  3;
         // Samples the ground 3 units behind the player. The camera counts as under the terrain
@@ -965,7 +962,7 @@ public class GameMgr : MonoBehaviour
     {
         GameObject countTex = Instantiate(Resources.Load("Prefabs/messageText"), BaseCanvas.GetComponent<RectTransform>()) as GameObject;
         countTex.GetComponent<TMPro.TextMeshProUGUI>().text = messagetext;
-        Coroutine refe = StartCoroutine(DelayMethod(1, () =>
+        StartCoroutine(DelayMethod(1, () =>
         {
             Destroy(countTex);
         }));

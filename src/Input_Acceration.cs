@@ -15,8 +15,7 @@ public class Input_Acceration : MonoBehaviour {
 	
 		public Vector3 accerlate()
 		{
-				Vector3 inclination = new Vector3 (Input.acceleration.x, Input.acceleration.y, Input.acceleration.z);
-				return inclination;
+				return Input.acceleration;
 		}
 	 
 }

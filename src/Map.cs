@@ -179,8 +179,7 @@ public class Generator : MonoBehaviour
                     // The stone is sunk one heightmap step below the surface. Height is a 0 to 1
                     // fraction scaled by 128, close to the 127 terrain height.
                     float height = GetHeight(x, y) - 1f / data.tData.heightmapResolution;
-                    GameObject prefab = Instantiate(Resources.Load("Prefabs/TerrainObj/stone01"), new Vector3(x * 4 / scale, height * 128, y * 4 / scale), Quaternion.identity) as GameObject;
-                    MapGameObj.Add(prefab);
+                    MapGameObj.Add(Instantiate(Resources.Load("Prefabs/TerrainObj/stone01"), new Vector3(x * 4 / scale, height * 128, y * 4 / scale), Quaternion.identity) as GameObject);
                 }               
             }               
         }
@@ -234,8 +233,7 @@ public class Generator : MonoBehaviour
         x = (j + Random.Range(0f, 1f)) / data.tData.heightmapWidth;
         y = (i + Random.Range(0f, 1f)) / data.tData.heightmapHeight;//0~1
         // When EvalTree returns true for this spot in heightmap units, the tree is dropped.
-        bool result = GameMgr.instance.EvalTree(y* data.tData.heightmapHeight,  x* data.tData.heightmapWidth);
-        if (result)
+        if (GameMgr.instance.EvalTree(y* data.tData.heightmapHeight,  x* data.tData.heightmapWidth))
         {
             return;
         }
@@ -679,8 +677,7 @@ public class Generator : MonoBehaviour
     {
         // Returns -1 when no data exists yet. Out-of-range coordinates clamp to the nearest edge
         // cell.
-        float result = -1;
-        if (data == null) return result;
+        if (data == null) return -1;
         if (x < 0) x = 0;
         if (y < 0) y = 0;
         if (x > data.sizex-1) x =data.sizex - 1;

@@ -31,9 +31,7 @@ public class Master
 		private void LoadCourseData (int i)
 		{
 
-		    MasterCourse tmp = Resources.Load<MasterCourse> ("Master/MasterCourse" + i);
-		
-		    CourseData.Add (tmp);
+		    CourseData.Add (Resources.Load<MasterCourse> ("Master/MasterCourse" + i));
 		}
 
 

@@ -20,8 +20,7 @@ public class SetJairo : SingletonMonoBehaviour<SetJairo>
 		void Update ()
 		{
 				// Turns the picture about z by the angle whose sine is the saved tilt.
-				Quaternion quater = DefaultQuaternion * Quaternion.Euler (0, 0, Mathf.Asin (Mathf.Clamp (UserData.sensor_y_Default_inclination, -1, 1)) * Mathf.Rad2Deg);
-				smpImage.GetComponent<RectTransform> ().rotation = quater;
+				smpImage.GetComponent<RectTransform> ().rotation = DefaultQuaternion * Quaternion.Euler (0, 0, Mathf.Asin (Mathf.Clamp (UserData.sensor_y_Default_inclination, -1, 1)) * Mathf.Rad2Deg);
 		}
 
 		public void Setinclination ()

@@ -79,9 +79,8 @@ public class raceUI : MonoBehaviour {
 
         strli = new List<string>();
         for(var i=0;i<CmpResultNum;i++){
-            var ss = (i + terrainId * 10);
             // Same terrain * 10 + course index as PlayCourseLog.
-            strli.Add(TimetoString(UserData.StageBestTime[ss]));
+            strli.Add(TimetoString(UserData.StageBestTime[i + terrainId * 10]));
 
         }
 
@@ -91,8 +90,7 @@ public class raceUI : MonoBehaviour {
 
         for (var i = 0; i < CmpResultNum; i++)
         {
-            var ss = (i + terrainId * 10);
-            li.Add(UserData.CalcRank(UserData.calcDistance(Master.ist.CourseData[terrainId].CorsePostLis[i].postPos), UserData.StageBestTime[ss]));
+            li.Add(UserData.CalcRank(UserData.calcDistance(Master.ist.CourseData[terrainId].CorsePostLis[i].postPos), UserData.StageBestTime[i + terrainId * 10]));
         }
 
         // The second call overwrites from index 6 on, so 0–2 keep the prefab colour, 3–5 are

@@ -201,7 +201,7 @@ public class unityPlayerMove : MonoBehaviour
 	
 				ChangeFaceStandard ("smile2@sd_generic",0.05f);
 				
-				Coroutine coroutine = StartCoroutine (DelayMethod (2, delegate() {
+				StartCoroutine (DelayMethod (2, delegate() {
 				ChangeFaceStandard ("default@sd_generic",0.05f );
 				}));
 		}
@@ -224,8 +224,7 @@ public class unityPlayerMove : MonoBehaviour
 
 		public Vector3 GetplayerForVector ()
 		{
-		        Vector3 sub = Vector3.Scale(transform.forward, subForwardVector).normalized;
-		        return sub;
+		        return Vector3.Scale(transform.forward, subForwardVector).normalized;
 		}
 		public Quaternion GetPlayerQuaterion()
 		{
