@@ -179,7 +179,7 @@ public class Generator : MonoBehaviour
                     // The stone is sunk one heightmap step below the surface. Height is a 0 to 1
                     // fraction scaled by 128, close to the 127 terrain height.
                     float height = GetHeight(x, y) - 1f / data.tData.heightmapResolution;
-                    MapGameObj.Add(Instantiate(Resources.Load("Prefabs/TerrainObj/stone01"), new Vector3(x * 4 / scale, height * 128, y * 4 / scale), Quaternion.identity) as GameObject);
+                    MapGameObj.Add(Instantiate(Resources.Load("Prefabs/TerrainObj/stone01"), new Vector3(x * GameMgr.tzoom, height * 128, y * GameMgr.tzoom), Quaternion.identity) as GameObject);
                 }               
             }               
         }
@@ -432,8 +432,8 @@ public class Generator : MonoBehaviour
         data.tData.SetDetailLayer(0, 0, 4, temp);
     }
     /// <summary>
-    /// Grid to world divisor, also used for stone placement; changing it moves objects against the
-    /// terrain size.
+    /// Grid to world divisor, also behind GameMgr.tzoom, which places the stones and posts; changing
+    /// it moves objects against the terrain size.
     /// </summary>
     public static float scale = 2;
     private void setTreeTexture(ref TerrainData tData)
