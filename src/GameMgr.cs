@@ -440,22 +440,22 @@ public class GameMgr : MonoBehaviour
 
     private GameObject DisplayButtonMessage(string messagetext, int fontsize = 27)
     {
-        GameObject countTex = Instantiate(Resources.Load("Prefabs/pushDestroymessage"), BaseCanvas.GetComponent<RectTransform>()) as GameObject;
-        TMPro.TextMeshProUGUI text = countTex.GetComponent<RectTransform>().GetChild(0).GetChild(0).GetComponent<TMPro.TextMeshProUGUI>();
+        GameObject messageObj = Instantiate(Resources.Load("Prefabs/pushDestroymessage"), BaseCanvas.GetComponent<RectTransform>()) as GameObject;
+        TMPro.TextMeshProUGUI text = messageObj.GetComponent<RectTransform>().GetChild(0).GetChild(0).GetComponent<TMPro.TextMeshProUGUI>();
         text.text = messagetext;
         text.fontSize = fontsize;
         // The message closes itself when tapped.
-        countTex.GetComponent<UnityEngine.UI.Button>().onClick.AddListener(delegate () { Destroy(countTex); });
-        return countTex;
+        messageObj.GetComponent<UnityEngine.UI.Button>().onClick.AddListener(delegate () { Destroy(messageObj); });
+        return messageObj;
     }
 
     private GameObject DisplayupperMessage(string messagetext, int fontsize = 27)
     {
-        GameObject countTex = Instantiate(Resources.Load("Prefabs/message"), BaseCanvas.GetComponent<RectTransform>()) as GameObject;
-        TMPro.TextMeshProUGUI text = countTex.GetComponent<RectTransform>().GetChild(0).GetComponent<TMPro.TextMeshProUGUI>();
+        GameObject messageObj = Instantiate(Resources.Load("Prefabs/message"), BaseCanvas.GetComponent<RectTransform>()) as GameObject;
+        TMPro.TextMeshProUGUI text = messageObj.GetComponent<RectTransform>().GetChild(0).GetComponent<TMPro.TextMeshProUGUI>();
         text.text = messagetext;
         text.fontSize = fontsize;
-        return countTex;
+        return messageObj;
     }
     /// <summary>
     /// Takes grid cells and scales them to world units, then tests for a ±6 box around that
@@ -493,11 +493,12 @@ public class GameMgr : MonoBehaviour
         return isRange(sData.pos[postNo].x, x, 2) && isRange(sData.pos[postNo].y, y, 2);
     }
     /// <summary>
-    /// Both bounds are exclusive: the value must lie strictly between min - range and min + range.
+    /// Both bounds are exclusive: the value must lie strictly between center - range and center +
+    /// range.
     /// </summary>
-    private bool isRange(float min, float value, float range)
+    private bool isRange(float center, float value, float range)
     {
-        if ((min - range < value) && (min + range > value))
+        if ((center - range < value) && (center + range > value))
         {
             return true;
         }
@@ -686,7 +687,7 @@ public class GameMgr : MonoBehaviour
 
             if (isRaceStart)
             {
-                unityPlayerMove.instance.GetPlayerPos();
+                unityPlayerMove.instance.GetPlayerInput();
             }
             if (pl.terrainid == 0 && !isfreerun && isRaceStart)
             {
@@ -960,11 +961,11 @@ public class GameMgr : MonoBehaviour
 
     private void DisplayMessage(string messagetext)
     {
-        GameObject countTex = Instantiate(Resources.Load("Prefabs/messageText"), BaseCanvas.GetComponent<RectTransform>()) as GameObject;
-        countTex.GetComponent<TMPro.TextMeshProUGUI>().text = messagetext;
+        GameObject messageObj = Instantiate(Resources.Load("Prefabs/messageText"), BaseCanvas.GetComponent<RectTransform>()) as GameObject;
+        messageObj.GetComponent<TMPro.TextMeshProUGUI>().text = messagetext;
         StartCoroutine(DelayMethod(1, () =>
         {
-            Destroy(countTex);
+            Destroy(messageObj);
         }));
     }
 

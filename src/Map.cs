@@ -551,7 +551,7 @@ public class Generator : MonoBehaviour
             {//k==0 は主に段を平らにするための処理
                 for (int j = 0; j < 500; j++)
                 {
-                    bool isLoopend = false;
+                    bool isChanged = false;
                     for (int height = 0; height < data.sizey; height++)
                     {
                         for (int width = 0; width < data.sizex; width++)
@@ -570,7 +570,7 @@ public class Generator : MonoBehaviour
                                     if (MapIdArray[height, width,0] == 0 && post_map_height[height, width] == 0)
                                     {
                                         post_map_height[height, width] = i / limit_height;
-                                        isLoopend = true;
+                                        isChanged = true;
                                     }
                                 }
                                 else
@@ -579,14 +579,14 @@ public class Generator : MonoBehaviour
                                     if (MapIdArray[height, width,0] == 1010 && post_map_height[height, width] == 0)
                                     {
                                         post_map_height[height, width] = (i+1) / limit_height;
-                                        isLoopend = true;
+                                        isChanged = true;
                                     }
 
                                 }
                             }
                         }
                     }
-                    if (isLoopend == false)
+                    if (isChanged == false)
                     {
                         break;
                     }

@@ -7,7 +7,7 @@ using UnityEngine;
 /// </summary>
 public class Readdxf:MonoBehaviour
 {
-		private List<string> dxfpair  = new List<string>();
+		private List<string> dxfValues  = new List<string>();
 		public List<List<Vector3>> polyVector = new List<List<Vector3>>();
 		public  List<Vector3> pointVector  = new List<Vector3>();
 
@@ -23,7 +23,7 @@ public class Readdxf:MonoBehaviour
 		public void setData(int no){
 				TextAsset textObj = Resources.Load("Map/sample"+no ) as TextAsset;
 		
-				dxfConvtoDict (textObj.text);
+				dxfConvtoList (textObj.text);
 				createObj ();
 				loadmapsize ();
 		}
@@ -31,7 +31,7 @@ public class Readdxf:MonoBehaviour
 		/// <summary>
 		/// Loads the values of the DXF file's code/value pairs into a list.
 		/// </summary>
-		void dxfConvtoDict(string st){
+		void dxfConvtoList(string st){
 
 				
 				// DXF lines alternate between group code and value; only the values are kept, so
@@ -40,40 +40,40 @@ public class Readdxf:MonoBehaviour
 				while (reader.Peek () > -1) {
 						reader.ReadLine ();  
 
-						dxfpair.Add (reader.ReadLine ());
+						dxfValues.Add (reader.ReadLine ());
 				}
 		}
 
 		void loadmapsize(){
 				// Indices 3, 4 and 6, 7 take the x, y of the minimum and maximum extents from the
 				// fixed header at the start of the file.
-				min_w = float.Parse (dxfpair [3]);
-				min_h = float.Parse (dxfpair [4]);
-				max_w = float.Parse (dxfpair [6]);
-				max_h = float.Parse (dxfpair [7]);
+				min_w = float.Parse (dxfValues [3]);
+				min_h = float.Parse (dxfValues [4]);
+				max_w = float.Parse (dxfValues [6]);
+				max_h = float.Parse (dxfValues [7]);
 				width = (int)(max_w -  min_w);
 				height = (int)(max_h -  min_h);
 		}
 
 		void createObj(){
 				
-		for (int i=0;i< dxfpair.Count;i++) {
+		for (int i=0;i< dxfValues.Count;i++) {
 						
-						string val = dxfpair[i];
+						string val = dxfValues[i];
 						if(val == "POLYLINE"){
 								polyVector.Add (new List<Vector3>());
-								while(dxfpair[++i] != "VERTEX"){}
-								while(dxfpair[i] == "VERTEX"){
+								while(dxfValues[++i] != "VERTEX"){}
+								while(dxfValues[i] == "VERTEX"){
 										// Each VERTEX takes four values, with x and y as the third
 										// and fourth; i ends on the next record name.
 										i+=4;
-										polyVector[polyVector.Count-1]. Add (new Vector3 (float.Parse(dxfpair[i-2]),float.Parse(dxfpair[i-1]),0.0f));
+										polyVector[polyVector.Count-1]. Add (new Vector3 (float.Parse(dxfValues[i-2]),float.Parse(dxfValues[i-1]),0.0f));
 								}
 						}
 						if(val == "POINT"){
 						
 								i+=4;
-								pointVector. Add (new Vector3 (float.Parse(dxfpair[i-2]),float.Parse(dxfpair[i-1]),0.0f));
+								pointVector. Add (new Vector3 (float.Parse(dxfValues[i-2]),float.Parse(dxfValues[i-1]),0.0f));
 						}		
 				}
 		}

@@ -11,7 +11,7 @@ public class freerunUI : MonoBehaviour {
     public int terrainId = 0;
 
 
-    private ScrollContentMgr Terrain = new ScrollContentMgr();
+    private ScrollContentMgr TerrainList = new ScrollContentMgr();
     public Text subtitle;
 
     public void isActiveObj(bool mes) {
@@ -34,11 +34,11 @@ public class freerunUI : MonoBehaviour {
         }
         if (CmpTerrainNum > Master.TerrainCount) { CmpTerrainNum = Master.TerrainCount; }
 
-        Terrain.RemoveContentList();
-        Terrain.GenerateContentList(terraincEl, CmpTerrainNum, receive, true);
+        TerrainList.RemoveContentList();
+        TerrainList.GenerateContentList(terraincEl, CmpTerrainNum, receive, true);
 
         // Names are assigned by position, so the list needs at least CmpTerrainNum entries.
-        Terrain.SetTextToObj<string>(Master.ist.TerrainData.Name, 0);
+        TerrainList.SetTextToObj<string>(Master.ist.TerrainData.Name, 0);
 
         back.PushnewPage(terrainParent);
         subtitle.text = "ステージ";
@@ -50,7 +50,7 @@ public class freerunUI : MonoBehaviour {
 
     public void receive() {
         
-        terrainId = Terrain.selectid;
+        terrainId = TerrainList.selectid;
 
         // selectid is the clicked button's index, which is the terrain index.
         GameMgr.instance.startFreeRun(terrainId);

@@ -14,8 +14,8 @@ public class raceUI : MonoBehaviour {
     int terrainId = 0;
     int courceId = 0;
 
-    private ScrollContentMgr Terrain = new ScrollContentMgr();
-    private ScrollContentMgr Cource = new ScrollContentMgr();
+    private ScrollContentMgr TerrainList = new ScrollContentMgr();
+    private ScrollContentMgr CourceList = new ScrollContentMgr();
     public Text subtitle;
 
     public void isActiveObj(bool mes) {
@@ -36,10 +36,10 @@ public class raceUI : MonoBehaviour {
         }
         if (CmpTerrainNum > Master.TerrainCount) { CmpTerrainNum = Master.TerrainCount; }
 
-        Terrain.RemoveContentList();
-        Terrain.GenerateContentList(terraincEl, CmpTerrainNum, receive,true);
+        TerrainList.RemoveContentList();
+        TerrainList.GenerateContentList(terraincEl, CmpTerrainNum, receive,true);
 
-        Terrain.SetTextToObj<string>(Master.ist.TerrainData.Name, 0);
+        TerrainList.SetTextToObj<string>(Master.ist.TerrainData.Name, 0);
 
         back.PushnewPage(terrainParent);
         subtitle.text = "ステージ";
@@ -64,18 +64,18 @@ public class raceUI : MonoBehaviour {
         }
         if (CmpCourceNum > CmpResultNum) { CmpCourceNum = CmpResultNum; }
 
-        Cource.RemoveContentList();
-        Cource.GenerateContentList(courceEl, CmpCourceNum, receive2,false);
+        CourceList.RemoveContentList();
+        CourceList.GenerateContentList(courceEl, CmpCourceNum, receive2,false);
 
         List<string> strli = new List<string>();
 
         // The text lists cover all CmpResultNum courses, but only the first CmpCourceNum buttons
         // exist to receive them.
         strli.AddRange(Master.ist.CourseData[terrainId].Coursename);
-        Cource.SetTextToObj<string>(strli, 0);
+        CourceList.SetTextToObj<string>(strli, 0);
 
         // Column 1 holds the floored path length of each course.
-        Cource.SetTextToObj<float>(calcDistanceList(Master.ist.CourseData[terrainId].CorsePostLis), 1);
+        CourceList.SetTextToObj<float>(calcDistanceList(Master.ist.CourseData[terrainId].CorsePostLis), 1);
 
         strli = new List<string>();
         for(var i=0;i<CmpResultNum;i++){
@@ -84,7 +84,7 @@ public class raceUI : MonoBehaviour {
 
         }
 
-        Cource.SetTextToObj<string>(strli, 2);
+        CourceList.SetTextToObj<string>(strli, 2);
 
         List<int> li = new List<int>();
 
@@ -95,10 +95,10 @@ public class raceUI : MonoBehaviour {
 
         // The second call overwrites from index 6 on, so 0–2 keep the prefab colour, 3–5 are
         // orange and 6 onward are blue.
-        Cource.SetColor(new Color(0.8f, 0.5f, 0.2f, 0.8f),3);
-        Cource.SetColor(new Color(0.3f, 0.5f, 0.9f, 0.8f),6);
+        CourceList.SetColor(new Color(0.8f, 0.5f, 0.2f, 0.8f),3);
+        CourceList.SetColor(new Color(0.3f, 0.5f, 0.9f, 0.8f),6);
 
-        Cource.SetRank(li);
+        CourceList.SetRank(li);
 
         back.PushnewPage(CourceParent);
     }
@@ -128,14 +128,14 @@ public class raceUI : MonoBehaviour {
 
     public void receive() {
         
-        terrainId = Terrain.selectid;
+        terrainId = TerrainList.selectid;
         GenerateCourcePage();
         Debug.Log("selectedTerrain");
     }
 
     public void receive2() {
 
-        courceId = Cource.selectid;
+        courceId = CourceList.selectid;
 
         GameMgr.instance.StartGame(terrainId,courceId);
 

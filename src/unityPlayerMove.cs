@@ -42,7 +42,7 @@ public class unityPlayerMove : MonoBehaviour
 		/// Keyboard axes are read first but are always replaced by the tilt values below, and touch
 		/// can override them after that.
 		/// </summary>
-		public void GetPlayerPos ()
+		public void GetPlayerInput ()
 		{
 				
 				inputHorizontal = Input.GetAxisRaw ("Horizontal");
