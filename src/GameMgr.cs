@@ -972,15 +972,15 @@ public class GameMgr : MonoBehaviour
 
 
 
-    public float calcMoveSpeed(float speed, Vector3 nextPos2, Vector3 nowpos)
+    public float calcMoveSpeed(float speed, Vector3 nextPos, Vector3 nowpos)
     {
         float ret_speed = speed;
 
         int nowx = (int)Mathf.Round(Player.transform.position.x / tzoom);
         int nowz = (int)Mathf.Round(Player.transform.position.z / tzoom);
 
-        int nextx = (int)Mathf.Round(nextPos2.x / tzoom);
-        int nextz = (int)Mathf.Round(nextPos2.z / tzoom);
+        int nextx = (int)Mathf.Round(nextPos.x / tzoom);
+        int nextz = (int)Mathf.Round(nextPos.z / tzoom);
 
 
         // A step up of more than 0.9 to the next cell halves the speed.

@@ -32,10 +32,10 @@ public class SelectWindow : MonoBehaviour {
     }
 
 
-    public void PushButton(bool ft) {
+    public void PushButton(bool value) {
 
         // Runs before the window is destroyed.
-        CallbackOnPush(ft);
+        CallbackOnPush(value);
 
         GameObject.Destroy(this.gameObject);
     }

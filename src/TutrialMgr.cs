@@ -31,12 +31,12 @@ public class TutrialMgr : SingletonMonoBehaviour<TutrialMgr> {
         }
         if (courceId == 1)
         {
-            __howToPlay();
+            howToPlay();
         }
 
         if (courceId == 3)
         {
-            __howToHard();
+            howToHard();
         }
     }
     void howToUse()
@@ -126,7 +126,7 @@ public class TutrialMgr : SingletonMonoBehaviour<TutrialMgr> {
                     break;
         }
     }
-    void __howToPlay()
+    void howToPlay()
     {
         switch (ChutrialStep)
         {
@@ -259,7 +259,7 @@ public class TutrialMgr : SingletonMonoBehaviour<TutrialMgr> {
                 break;
         }
     }
-    void __howToHard()
+    void howToHard()
     {
         switch (ChutrialStep)
         {

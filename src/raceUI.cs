@@ -65,7 +65,7 @@ public class raceUI : MonoBehaviour {
         if (CmpCourceNum > CmpResultNum) { CmpCourceNum = CmpResultNum; }
 
         CourceList.RemoveContentList();
-        CourceList.GenerateContentList(courceEl, CmpCourceNum, receive2,false);
+        CourceList.GenerateContentList(courceEl, CmpCourceNum, receiveCource,false);
 
         List<string> strli = new List<string>();
 
@@ -105,7 +105,7 @@ public class raceUI : MonoBehaviour {
 
     private List<float> calcDistanceList(List<posList> point) {
 
-        List<float> ls2 = new List<float>();
+        List<float> distances = new List<float>();
 
         for(int i=0;i<point.Count;i++){
 
@@ -117,10 +117,10 @@ public class raceUI : MonoBehaviour {
                 dist += Vector2.Distance(prev, next);
             }
             // Floored for display only; the rank uses the unfloored UserData.calcDistance.
-            ls2.Add(Mathf.Floor(dist));
+            distances.Add(Mathf.Floor(dist));
         }
 
-        return ls2;
+        return distances;
     }
 
 
@@ -133,7 +133,7 @@ public class raceUI : MonoBehaviour {
         Debug.Log("selectedTerrain");
     }
 
-    public void receive2() {
+    public void receiveCource() {
 
         courceId = CourceList.selectid;
 
