@@ -34,8 +34,8 @@ public class Displaytexture : MonoBehaviour
     public void SetMapPos(int px, int py,int Mapx, int Mapy)
     {
         // Both anchors sit at (0.5, 0.5), the centre of the parent.
-        mapR.anchorMax = -new Vector2(-0.5f, -0.5f);
-        mapR.anchorMin = -new Vector2(-0.5f, -0.5f);
+        mapR.anchorMax = new Vector2(0.5f, 0.5f);
+        mapR.anchorMin = new Vector2(0.5f, 0.5f);
         // The pivot is the player's position as a fraction of the map size, so px 50 of Mapx 200
         // gives 0.25.
         mapR.pivot = new Vector2(px/(float)Mapx, py/(float)Mapy);

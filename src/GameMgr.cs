@@ -169,7 +169,7 @@ public class GameMgr : MonoBehaviour
             // The last post is the goal. It gets a different sprite and no number.
             if(i == sData.pos.Count - 1)
             {
-                circleobj.GetComponent<Image>().sprite = Resources.Load<Sprite>("Images/circle2"); ;
+                circleobj.GetComponent<Image>().sprite = Resources.Load<Sprite>("Images/circle2");
             }
 
             circleobj.transform.GetChild(0).GetComponent<Text>().text = "" + i;

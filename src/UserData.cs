@@ -174,7 +174,7 @@ public class UserData : MonoBehaviour {
         if (time < distance * 0.47f) { rank = 7; }
         if (time < distance * 0.44f) { rank = 8; }
         // A zero time means no record; it overrides every other rank and is shown as "-".
-        if (time == 0) { rank = 0; };
+        if (time == 0) { rank = 0; }
 
         return rank;
     }
